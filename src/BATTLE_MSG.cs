@@ -1,0 +1,6 @@
+public class BATTLE_MSG
+{
+	public BATTLE_MSG()
+	{
+	}
+}

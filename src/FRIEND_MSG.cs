@@ -1,0 +1,6 @@
+public class FRIEND_MSG
+{
+	public FRIEND_MSG()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class GIFT_MSG
+{
+	public GIFT_MSG()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class MERCENARY_MSG
+{
+	public MERCENARY_MSG()
+	{
+	}
+}

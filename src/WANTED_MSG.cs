@@ -1,0 +1,6 @@
+public class WANTED_MSG
+{
+	public WANTED_MSG()
+	{
+	}
+}

@@ -1,0 +1,114 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class GuildChatTests : World
+{
+    [Fact]
+    public void OpeningShowsTheNewestEightScrollsSilencesTheGameAndKeepsTheDraft()
+    {
+        for (int i = 1; i <= 10; ++i)
+        {
+            NtfManager.Instance().AddGuildChat(Msg(1002, "m" + i), false);
+        }
+        Host.Command("tap guildChatTab");
+        Assert.Equal(8, Find<UIScrollList>("guildList").Count);
+        Assert.Equal("m3", Find<SpriteText>("info").Text);
+        Assert.Equal("m10", Find<SpriteText>("info", 8).Text);
+        Host.Command("scroll -0.5");
+        Assert.Equal("m2", Find<SpriteText>("info").Text);
+        Assert.Equal("m9", Find<SpriteText>("info", 8).Text);
+        Host.Command("scroll 0.5");
+        Assert.Equal("m2", Find<SpriteText>("info").Text);
+        Host.Command("scroll 1.5");
+        Assert.Equal("m3", Find<SpriteText>("info").Text);
+        AudioSource[] sources = SoundManager.Instance().gameObject.GetComponentsInChildren<AudioSource>();
+        Assert.All(sources, source => Assert.True(source.mute));
+        GuildChatContainer.Instance().HideContent();
+        Assert.All(sources, source => Assert.False(source.mute));
+        GuildChatContainer.Instance().ShowContent();
+        Host.Command("type guildChatInput draft");
+        UnityEngine.Object.Destroy(MessagePanel.Instance().gameObject);
+        Host.Command("open Prefabs/UI/MessagePanel");
+        UnityPlayer.Frame(0.02f);
+        Assert.Equal("draft", Find<UITextField>("guildChatInput").Text);
+    }
+
+    [Fact]
+    public void SendingFiltersWordsAndReachesTheGuild()
+    {
+        Login("1001");
+        CSocket bob = Other("1002");
+        Host.Command("tap guildChatTab");
+        Host.Command("tap guildChatBtn");
+        Host.Command("type guildChatInput you damn fool");
+        Host.Command("tap guildChatBtn");
+        Assert.Equal("3:you ** fool", ReceiveChat(bob));
+        Assert.Single(NtfManager.Instance().AllGuildChat);
+        Assert.Equal("you ** fool", Find<SpriteText>("info").Text);
+        Assert.Equal("", Find<UITextField>("guildChatInput").Text);
+    }
+
+    [Fact]
+    public void AHeroWithNoGuildIsToldSo()
+    {
+        Login("1004");
+        Host.Command("type guildChatInput hi");
+        Host.Command("tap guildChatBtn");
+        Assert.Equal("Join a guild to chat in it.", Find<SpriteText>("info").Text);
+        Assert.ThrowsAny<ArgumentOutOfRangeException>(() => Find<UIButton>("cancelBtn"));
+        Host.Command("tap okBtn");
+        NdInterface.Instance().SendVoiceToServer("voice#f.amr#2#0", 1004);
+        Assert.Equal("No guild", Find<SpriteText>("title").Text);
+        Assert.Empty(NtfManager.Instance().AllGuildChat);
+    }
+
+    [Fact]
+    public void MessagesOfOthersArriveAndAtMost300AreKept()
+    {
+        Login("1001");
+        CSocket bob = Other("1002");
+        Host.Command("tap guildChatTab");
+        Say(bob, "hi all");
+        Until(() => NtfManager.Instance().AllGuildChat.Count == 1);
+        Assert.Equal("hi all", Find<SpriteText>("info").Text);
+        for (int i = 1; i <= 300; ++i)
+        {
+            NtfManager.Instance().AddGuildChat(Msg(1002, "m" + i), false);
+        }
+        Assert.Equal(300, NtfManager.Instance().AllGuildChat.Count);
+        Assert.Equal("m1", Utility.BytesToString(((GuildChatNtf)NtfManager.Instance().AllGuildChat[0]).msg.szMsg));
+        Assert.Equal(8, Find<UIScrollList>("guildList").Count);
+        Assert.Equal("m293", Find<SpriteText>("info").Text);
+        Assert.Equal("m300", Find<SpriteText>("info", 8).Text);
+    }
+
+    [Fact]
+    public void ItemsShowTheSendersDetailsAndTheirIconsShowThePlayer()
+    {
+        Login("1001");
+        Host.Command("tap guildChatTab");
+        NtfManager.Instance().AddGuildChat(Msg(1001, "mine"), true);
+        NtfManager.Instance().AddGuildChat(Msg(1002, "bob"), false);
+        NtfManager.Instance().AddGuildChat(Msg(1003, "carol"), false);
+        Until(() => Find<SpriteText>("guildName", 1).Text != "" && Find<SpriteText>("guildName", 2).Text != ""
+            && Find<SpriteText>("guildName", 3).Text != "");
+        Assert.Equal("Leader", Find<SpriteText>("guildName", 1).Text);
+        Assert.Equal("Member", Find<SpriteText>("guildName", 2).Text);
+        Assert.Equal("Wolves", Find<SpriteText>("guildName", 3).Text);
+        Assert.Equal("Bob", Find<SpriteText>("name", 2).Text);
+        Assert.Equal("25", Find<SpriteText>("level", 2).Text);
+        Assert.Equal(Consts.CONDITION_RED, Find<PackedSprite>("bg", 1).Color);
+        Assert.Equal(Consts.WORLD_CHAT_ORIGINAL_WHITE, Find<PackedSprite>("bg", 2).Color);
+        Assert.Equal(Consts.GetRoleAvatar(0, 2), Find<PackedSprite>("headIcon", 2).frame);
+        Assert.NotNull(Find<PackedSprite>("headIcon", 2).material);
+        Assert.Null(Find<PackedSprite>("headIcon", 3).material);
+        Host.Command("tap iconBtn 1");
+        Assert.ThrowsAny<ArgumentOutOfRangeException>(() => Find<SpriteLink>("RoleCompare"));
+        Host.Command("tap iconBtn 2");
+        SpriteLink view = Find<SpriteLink>("RoleCompare");
+        Until(() => view.GetSpriteText("name").Text == "Bob");
+        Assert.Equal("25", view.GetSpriteText("level").Text);
+        Assert.Equal(1, Printed("CGQueryPlayerInfoReq 1002 type 1"));
+    }
+}

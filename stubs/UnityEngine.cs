@@ -55,16 +55,6 @@ namespace UnityEngine
         {
             return obj != null;
         }
-
-        public override bool Equals(object other)
-        {
-            return ReferenceEquals(this, other);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
     }
 
     public class GameObject : Object

@@ -13,15 +13,15 @@ public class GuildChatTests : World
         }
         Host.Command("tap guildChatTab");
         Assert.Equal(8, Find<UIScrollList>("guildList").Count);
-        Assert.Equal("m3", Find<SpriteText>("info").Text);
-        Assert.Equal("m10", Find<SpriteText>("info", 8).Text);
+        Assert.Equal("m3", Text("info"));
+        Assert.Equal("m10", Text("info", 8));
         Host.Command("scroll -0.5");
-        Assert.Equal("m2", Find<SpriteText>("info").Text);
-        Assert.Equal("m9", Find<SpriteText>("info", 8).Text);
+        Assert.Equal("m2", Text("info"));
+        Assert.Equal("m9", Text("info", 8));
         Host.Command("scroll 0.5");
-        Assert.Equal("m2", Find<SpriteText>("info").Text);
+        Assert.Equal("m2", Text("info"));
         Host.Command("scroll 1.5");
-        Assert.Equal("m3", Find<SpriteText>("info").Text);
+        Assert.Equal("m3", Text("info"));
         AudioSource[] sources = SoundManager.Instance().gameObject.GetComponentsInChildren<AudioSource>();
         Assert.All(sources, source => Assert.True(source.mute));
         GuildChatContainer.Instance().HideContent();
@@ -45,7 +45,7 @@ public class GuildChatTests : World
         Host.Command("tap guildChatBtn");
         Assert.Equal("3:you ** fool", ReceiveChat(bob));
         Assert.Single(NtfManager.Instance().AllGuildChat);
-        Assert.Equal("you ** fool", Find<SpriteText>("info").Text);
+        Assert.Equal("you ** fool", Text("info"));
         Assert.Equal("", Find<UITextField>("guildChatInput").Text);
     }
 
@@ -55,11 +55,11 @@ public class GuildChatTests : World
         Login("1004");
         Host.Command("type guildChatInput hi");
         Host.Command("tap guildChatBtn");
-        Assert.Equal("Join a guild to chat in it.", Find<SpriteText>("info").Text);
+        Assert.Equal("Join a guild to chat in it.", Text("info"));
         Assert.ThrowsAny<ArgumentOutOfRangeException>(() => Find<UIButton>("cancelBtn"));
         Host.Command("tap okBtn");
         NdInterface.Instance().SendVoiceToServer("voice#f.amr#2#0", 1004);
-        Assert.Equal("No guild", Find<SpriteText>("title").Text);
+        Assert.Equal("No guild", Text("title"));
         Assert.Empty(NtfManager.Instance().AllGuildChat);
     }
 
@@ -71,7 +71,7 @@ public class GuildChatTests : World
         Host.Command("tap guildChatTab");
         Say(bob, "hi all");
         Until(() => NtfManager.Instance().AllGuildChat.Count == 1);
-        Assert.Equal("hi all", Find<SpriteText>("info").Text);
+        Assert.Equal("hi all", Text("info"));
         for (int i = 1; i <= 300; ++i)
         {
             NtfManager.Instance().AddGuildChat(Msg(1002, "m" + i), false);
@@ -79,8 +79,8 @@ public class GuildChatTests : World
         Assert.Equal(300, NtfManager.Instance().AllGuildChat.Count);
         Assert.Equal("m1", Utility.BytesToString(((GuildChatNtf)NtfManager.Instance().AllGuildChat[0]).msg.szMsg));
         Assert.Equal(8, Find<UIScrollList>("guildList").Count);
-        Assert.Equal("m293", Find<SpriteText>("info").Text);
-        Assert.Equal("m300", Find<SpriteText>("info", 8).Text);
+        Assert.Equal("m293", Text("info"));
+        Assert.Equal("m300", Text("info", 8));
     }
 
     [Fact]
@@ -91,13 +91,13 @@ public class GuildChatTests : World
         NtfManager.Instance().AddGuildChat(Msg(1001, "mine"), true);
         NtfManager.Instance().AddGuildChat(Msg(1002, "bob"), false);
         NtfManager.Instance().AddGuildChat(Msg(1003, "carol"), false);
-        Until(() => Find<SpriteText>("guildName", 1).Text != "" && Find<SpriteText>("guildName", 2).Text != ""
-            && Find<SpriteText>("guildName", 3).Text != "");
-        Assert.Equal("Leader", Find<SpriteText>("guildName", 1).Text);
-        Assert.Equal("Member", Find<SpriteText>("guildName", 2).Text);
-        Assert.Equal("Wolves", Find<SpriteText>("guildName", 3).Text);
-        Assert.Equal("Bob", Find<SpriteText>("name", 2).Text);
-        Assert.Equal("25", Find<SpriteText>("level", 2).Text);
+        Until(() => Text("guildName", 1) != "" && Text("guildName", 2) != ""
+            && Text("guildName", 3) != "");
+        Assert.Equal("Leader", Text("guildName", 1));
+        Assert.Equal("Member", Text("guildName", 2));
+        Assert.Equal("Wolves", Text("guildName", 3));
+        Assert.Equal("Bob", Text("name", 2));
+        Assert.Equal("25", Text("level", 2));
         Assert.Equal(Consts.CONDITION_RED, Find<PackedSprite>("bg", 1).Color);
         Assert.Equal(Consts.WORLD_CHAT_ORIGINAL_WHITE, Find<PackedSprite>("bg", 2).Color);
         Assert.Equal(Consts.GetRoleAvatar(0, 2), Find<PackedSprite>("headIcon", 2).frame);

@@ -7,11 +7,11 @@ public class LoginTests : World
     public void PlatformLoginsFillTheHero()
     {
         string[][] logins = {
-            new[] { "OnNdLoginSuccess", "{\"loggerType\":1,\"uin\":\"1001\",\"nickName\":\"A\",\"checkSum\":\"c\",\"sessionId\":\"s\"}", Consts.Store_91_Uin },
-            new[] { "OnGFLoginSuccess", "{\"uin\":\"1001\",\"nickName\":\"A\"}", Consts.Store_GFan_Uid },
-            new[] { "OnDJLoginSuccess", "{\"mid\":\"1001\"}", Consts.Store_DJ_Uin },
-            new[] { "OnPPLoginSuccess", "{\"uid\":\"1001\",\"nickname\":\"A\",\"msgGameServer\":\"m\"}", Consts.Store_PP_Uid },
-            new[] { "OnQQLoginSuccess", "{\"uid\":\"1001\",\"nickname\":\"A\"}", Consts.Store_QQ_OPEN_ID } };
+            new[] { "OnNdLoginSuccess", """{"loggerType":1,"uin":"1001","nickName":"A","checkSum":"c","sessionId":"s"}""", Consts.Store_91_Uin },
+            new[] { "OnGFLoginSuccess", """{"uin":"1001","nickName":"A"}""", Consts.Store_GFan_Uid },
+            new[] { "OnDJLoginSuccess", """{"mid":"1001"}""", Consts.Store_DJ_Uin },
+            new[] { "OnPPLoginSuccess", """{"uid":"1001","nickname":"A","msgGameServer":"m"}""", Consts.Store_PP_Uid },
+            new[] { "OnQQLoginSuccess", """{"uid":"1001","nickname":"A"}""", Consts.Store_QQ_OPEN_ID } };
         foreach (string[] login in logins)
         {
             Hero.Instance().m_Info = new PlayerDisBaseInfo();
@@ -38,7 +38,7 @@ public class LoginTests : World
     public void WhatIsNotJsonLacksFieldsOrIsRefusedSendsNothing()
     {
         Send("OnNdLoginSuccess", "not json");
-        Send("OnPPLoginSuccess", "{\"uid\":\"1001\",\"nickname\":\"A\"}");
+        Send("OnPPLoginSuccess", """{"uid":"1001","nickname":"A"}""");
         Send("OnCheckUCLoginBySid", "");
         Until(() => Printed("UC_SDK returns error") == 1);
         Login("1001");
@@ -48,10 +48,10 @@ public class LoginTests : World
     [Fact]
     public void LeavingThePlatformWithANewNicknameRenamesTheRole()
     {
-        Send("OnNdLoginSuccess", "{\"loggerType\":1,\"uin\":\"1004\",\"nickName\":\"Dave\",\"checkSum\":\"c\",\"sessionId\":\"s\"}");
+        Send("OnNdLoginSuccess", """{"loggerType":1,"uin":"1004","nickName":"Dave","checkSum":"c","sessionId":"s"}""");
         Until(() => Hero.Instance().RoleId == 1004);
-        Send("OnNdLeavePlatform", "{\"nickName\":\"Dave\",\"checkSum\":\"c\"}");
-        Send("OnNdLeavePlatform", "{\"nickName\":\"Davey\",\"checkSum\":\"c\"}");
+        Send("OnNdLeavePlatform", """{"nickName":"Dave","checkSum":"c"}""");
+        Send("OnNdLeavePlatform", """{"nickName":"Davey","checkSum":"c"}""");
         Assert.Equal("Davey", StoredData.Instance().GetValueByKey(Consts.Store_NickName));
         string name = null;
         OtherPlayerBaseInfoMgr.Instance().GetPlayerBaseInfo(1004, (info, data) => name = Utility.BytesToString(info.stInfo.szName), null);
@@ -65,7 +65,7 @@ public class LoginTests : World
         Login("1001");
         Send("OnDidBecomeActive", "");
         Until(() => Printed("game: closed by role 1001") == 1);
-        Send("OnGFPayResult", "{\"success\":true,\"errorStr\":\"\",\"orderId\":\"o1\"}");
+        Send("OnGFPayResult", """{"success":true,"errorStr":"","orderId":"o1"}""");
         Until(() => Printed("CGPPCheckReq o1") == 1);
         Assert.Equal(2, Printed("game: connected"));
     }
@@ -73,8 +73,8 @@ public class LoginTests : World
     [Fact]
     public void DeviceTokenIsKeptWhenPushIsOnAndMemoryWarningUnloads()
     {
-        Send("OnGotDeviceToken", "{\"canPush\":\"1\",\"deviceToken\":\"t1\"}");
-        Send("OnGotDeviceToken", "{\"canPush\":\"0\",\"deviceToken\":\"t2\"}");
+        Send("OnGotDeviceToken", """{"canPush":"1","deviceToken":"t1"}""");
+        Send("OnGotDeviceToken", """{"canPush":"0","deviceToken":"t2"}""");
         Assert.Equal("0", StoredData.Instance().GetValueByKey(Consts.Store_CanPush));
         Assert.Equal("t1", StoredData.Instance().GetValueByKey(Consts.Store_DeviceToken));
         Object asset = Resources.Load("Config/Settings");

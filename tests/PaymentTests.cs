@@ -5,10 +5,10 @@ public class PaymentTests : World
     [Fact]
     public void PaidPlatformOrdersAreCheckedWithTheGameServer()
     {
-        Send("OnNdPayResult", "{\"success\":false,\"errorCode\":3,\"errorStr\":\"e\",\"orderId\":\"n1\",\"productId\":\"1001\",\"productCount\":1}");
-        Send("OnGFPayResult", "{\"success\":false,\"errorStr\":\"e\",\"orderId\":\"g1\"}");
-        Send("OnNdPayResult", "{\"success\":true,\"errorCode\":0,\"errorStr\":\"\",\"orderId\":\"n2\",\"productId\":\"1001\",\"productCount\":1}");
-        Send("OnGFPayResult", "{\"success\":true,\"errorStr\":\"\",\"orderId\":\"g2\"}");
+        Send("OnNdPayResult", """{"success":false,"errorCode":3,"errorStr":"e","orderId":"n1","productId":"1001","productCount":1}""");
+        Send("OnGFPayResult", """{"success":false,"errorStr":"e","orderId":"g1"}""");
+        Send("OnNdPayResult", """{"success":true,"errorCode":0,"errorStr":"","orderId":"n2","productId":"1001","productCount":1}""");
+        Send("OnGFPayResult", """{"success":true,"errorStr":"","orderId":"g2"}""");
         Until(() => Printed("CGPPCheckReq g2") == 1);
         Assert.Equal(1, Printed("CGPPCheckReq n2"));
         Assert.Equal(2, Printed("CGPPCheckReq"));
@@ -18,7 +18,7 @@ public class PaymentTests : World
     public void AppStorePaymentIsOrderedOnlyWhenTheBillingServiceSaysPaid()
     {
         Consts.PLATFORM = EN_PLATFORM.Platform_AppStore_TW;
-        string paid = "{\"success\":true,\"iapId\":\"i\",\"receipt\":\"r\",\"pdealno\":\"d1\",\"pid\":\"P123456789012\"}";
+        string paid = """{"success":true,"iapId":"i","receipt":"r","pdealno":"d1","pid":"P123456789012"}""";
         Send("OnApplePayResult", paid);
         Until(() => Printed("notify to server error") == 1);
         Assert.Equal(1, Printed("GET /pay_order.php?pid=P123456789012&pdealno=d1&time="));
@@ -36,7 +36,7 @@ public class PaymentTests : World
         Send("OnGetProductInfo", "not json");
         Send("OnPPCoinChange", "");
         Assert.False(RechargePanel.Instance().transform.Find("productList").gameObject.active);
-        Send("OnGetProductInfo", "{\"success\":true}");
+        Send("OnGetProductInfo", """{"success":true}""");
         Send("OnPPCoinChange", "");
         Assert.True(RechargePanel.Instance().transform.Find("productList").gameObject.active);
     }

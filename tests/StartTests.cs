@@ -35,8 +35,8 @@ public class StartTests : World
         UnityPlayer.Frame(0.02f);
         Host.Command("key Home");
         UnityPlayer.Frame(0.02f);
-        Assert.Equal("Quit", Find<SpriteText>("title").Text);
-        Assert.Equal("Quit the game?", Find<SpriteText>("info").Text);
+        Assert.Equal("Quit", Text("title"));
+        Assert.Equal("Quit the game?", Text("info"));
         Assert.ThrowsAny<ArgumentOutOfRangeException>(() => Find<SpriteText>("info", 2));
         Host.Command("tap cancelBtn");
         Assert.ThrowsAny<ArgumentOutOfRangeException>(() => Find<SpriteText>("info"));

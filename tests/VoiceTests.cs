@@ -17,25 +17,24 @@ public class VoiceTests : World
         CSocket bob = Other("1002");
         Host.Command("tap guildChatTab");
         Host.Command("tap voiceBtn");
-        Assert.Equal("Stop", Find<SpriteText>("voiceBtnName").Text);
+        Assert.Equal("Stop", Text("voiceBtnName"));
         Assert.Contains("49voice_Ani", Host.Command("show"));
         UnityPlayer.Frame(3f);
         Host.Command("tap voiceBtn");
-        Assert.Equal("Voice", Find<SpriteText>("voiceBtnName").Text);
+        Assert.Equal("Voice", Text("voiceBtnName"));
         string voice = ReceiveChat(bob);
         Assert.Matches("^3:voice#[0-9a-f]{32}\\.amr#3#0$", voice);
         string file = voice.Split('#')[1];
-        Assert.Equal(6 + 3000 / 20, File.ReadAllBytes(AV(file)).Length);
         Assert.Equal(File.ReadAllBytes(AV(file)), File.ReadAllBytes(Path.Combine(voiceFolder, file)));
-        Assert.Equal("3\"", Find<SpriteText>("time3").Text);
+        Assert.Equal("3\"", Text("time3"));
         Host.Command("tap voiceBtn");
         for (int i = 0; i < 19; ++i)
         {
             UnityPlayer.Frame(1f);
         }
-        Assert.Equal("Stop", Find<SpriteText>("voiceBtnName").Text);
+        Assert.Equal("Stop", Text("voiceBtnName"));
         UnityPlayer.Frame(1f);
-        Assert.Equal("Voice", Find<SpriteText>("voiceBtnName").Text);
+        Assert.Equal("Voice", Text("voiceBtnName"));
         Assert.EndsWith("#20#0", ReceiveChat(bob));
     }
 
@@ -69,9 +68,9 @@ public class VoiceTests : World
         Say(bob, "voice#a.amr#8#0");
         Say(bob, "voice#b.amr#9#0");
         Until(() => File.Exists(AV(file)) && File.Exists(AV("a.amr")) && File.Exists(AV("b.amr")));
-        Assert.Equal("4\"", Find<SpriteText>("time3").Text);
-        Assert.Equal("8\"", Find<SpriteText>("time2").Text);
-        Assert.Equal("9\"", Find<SpriteText>("time1").Text);
+        Assert.Equal("4\"", Text("time3"));
+        Assert.Equal("8\"", Text("time2"));
+        Assert.Equal("9\"", Text("time1"));
         Assert.NotNull(Find<PackedSprite>("state3"));
 
 

@@ -94,6 +94,11 @@ public class World
         return msg;
     }
 
+    protected static string Text(string name, int n = 1)
+    {
+        return Host.Find<SpriteText>(name, n).Text;
+    }
+
     protected static T Find<T>(string name, int n = 1) where T : class
     {
         return Host.Find<T>(name, n);

@@ -5,7 +5,7 @@ using UnityEngine;
 public class LanguageManager
 {
     private static LanguageManager instance;
-    private Hashtable strings = new Hashtable();
+    private Hashtable strings = Utility.ReadKeyValues("Language/Strings");
 
     public static LanguageManager Instance()
     {
@@ -14,19 +14,6 @@ public class LanguageManager
             instance = new LanguageManager();
         }
         return instance;
-    }
-
-    private LanguageManager()
-    {
-        TextAsset text = Resources.Load("Language/Strings") as TextAsset;
-        foreach (string line in text.text.Split('\n'))
-        {
-            int equals = line.IndexOf('=');
-            if (equals > 0)
-            {
-                strings[line.Substring(0, equals)] = line.Substring(equals + 1).TrimEnd('\r');
-            }
-        }
     }
 
     public void SetSpriteText(SpriteText spriteText, string text)

@@ -5,7 +5,7 @@ using UnityEngine;
 public class StoredData
 {
     private static StoredData instance;
-    private Hashtable settings = new Hashtable();
+    private Hashtable settings = Utility.ReadKeyValues("Config/Settings");
     private Hashtable objValues = new Hashtable();
 
     public static StoredData Instance()
@@ -15,19 +15,6 @@ public class StoredData
             instance = new StoredData();
         }
         return instance;
-    }
-
-    private StoredData()
-    {
-        TextAsset text = Resources.Load("Config/Settings") as TextAsset;
-        foreach (string line in text.text.Split('\n'))
-        {
-            int equals = line.IndexOf('=');
-            if (equals > 0)
-            {
-                settings[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
-            }
-        }
     }
 
     public string NowServerId

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -55,6 +56,21 @@ public class Utility
     public static string UTCToTimeString(int utc, string format)
     {
         return DateTimeOffset.FromUnixTimeSeconds(utc).LocalDateTime.ToString(format);
+    }
+
+    // the key=value lines of a text resource
+    public static Hashtable ReadKeyValues(string path)
+    {
+        Hashtable values = new Hashtable();
+        foreach (string line in ((TextAsset)Resources.Load(path)).text.Split('\n'))
+        {
+            int equals = line.IndexOf('=');
+            if (equals > 0)
+            {
+                values[line.Substring(0, equals).Trim()] = line.Substring(equals + 1).Trim();
+            }
+        }
+        return values;
     }
 
     public static void UnloadAndGC()

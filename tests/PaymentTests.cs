@@ -25,7 +25,10 @@ public class PaymentTests : World
         WebServer.PayErrorCode = 1;
         Send("OnApplePayResult", paid);
         Until(() => Printed("CGOrderReq by3456789012") == 1);
-        Assert.Equal(1, Printed("CGOrderReq"));
+        Consts.PLATFORM = EN_PLATFORM.Platform_AppStore_GJ;
+        Send("OnApplePayResult", paid);
+        Until(() => Printed("CGOrderReq P123456789012") == 1);
+        Assert.Equal(1, Printed("GET /pay_order.php?billno=P123456789012&"));
     }
 
     [Fact]

@@ -17,7 +17,6 @@ public enum EN_PLATFORM
 
 public enum ENChatType
 {
-    CHATTYPE_PRIVATE = 1,
     CHATTYPE_GUILD = 3
 }
 

@@ -18,19 +18,20 @@ public class GuildChatSaveFile
 
     public string GetStateOfVoice(string amrFile)
     {
-        return Load().Elements("voice").Any(v => (string)v.Attribute("file") == amrFile) ? "1" : "0";
+        return Load(FilePath()).Elements("voice").Any(v => (string)v.Attribute("file") == amrFile) ? "1" : "0";
     }
 
     public void ChangeStateOfVoice(string amrFile)
     {
-        XElement root = Load();
+        string file = FilePath();
+        XElement root = Load(file);
         root.Add(new XElement("voice", new XAttribute("file", amrFile), new XAttribute("state", "1")));
-        root.Save(FilePath());
+        root.Save(file);
     }
 
-    private XElement Load()
+    private static XElement Load(string file)
     {
-        return File.Exists(FilePath()) ? XElement.Load(FilePath()) : new XElement("voices");
+        return File.Exists(file) ? XElement.Load(file) : new XElement("voices");
     }
 
     private static string FilePath()

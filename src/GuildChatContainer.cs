@@ -283,7 +283,7 @@ public class GuildChatContainer : IContainer
 			// here is about judge msg is voice or text.
 			string msgText = Utility.BytesToString(msg.szMsg);
 			string[] voiceArray = msgText.Split(new char[1] { '#' });
-			if(voiceArray[0] == "voice")
+			if(voiceArray[0] == "voice" && voiceArray.Length > 2 && int.TryParse(voiceArray[2], out _))
 			{
 				string receivedFile = voiceArray[1];
 				

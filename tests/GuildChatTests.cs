@@ -72,6 +72,12 @@ public class GuildChatTests : World
         Say(bob, "hi all");
         Until(() => NtfManager.Instance().AllGuildChat.Count == 1);
         Assert.Equal("hi all", Text("info"));
+        // plain text that starts like a voice shows as text
+        Say(bob, "voice");
+        Say(bob, "voice#a.amr#x#0");
+        Until(() => NtfManager.Instance().AllGuildChat.Count == 3);
+        Assert.Equal("voice", Text("info", 2));
+        Assert.Equal("voice#a.amr#x#0", Text("info", 3));
         for (int i = 1; i <= 300; ++i)
         {
             NtfManager.Instance().AddGuildChat(Msg(1002, "m" + i), false);

@@ -6,6 +6,7 @@ using UnityEngine;
 public class GuildChatContainer : IContainer
 {
 	private const float CHECK_TIME = 20f;
+	private const int DOWNLOAD_TRIES = 3;
 	private UIScrollList scrollList;
 	private SpriteLink spriteLink;
 	private UIButton sendBtn;
@@ -388,7 +389,7 @@ public class GuildChatContainer : IContainer
 	}
 
 	// here is for the voice operate
-	public void DownloadAmrFileFromWeb(string amrFileName)
+	public void DownloadAmrFileFromWeb(string amrFileName, int tries = 1)
 	{
 		if (!IsPlainFileName(amrFileName))
 		{
@@ -408,10 +409,10 @@ public class GuildChatContainer : IContainer
 		string uploadUrl = StoredData.Instance().GetValueByKey(Consts.Store_UploadVoiceUrl);
 		string url = uploadUrl + "data/voiceupload/" + amrFileName + "?p=" + Utility.GetNowUTC();
 		WWW www = new WWW(url);
-		StartCoroutine(WaitForRequestAmrFile(www, amrFileName, totalPath));
+		StartCoroutine(WaitForRequestAmrFile(www, amrFileName, totalPath, tries));
 	}
 	
-    IEnumerator WaitForRequestAmrFile( WWW www, string amrFile, string path )
+    IEnumerator WaitForRequestAmrFile( WWW www, string amrFile, string path, int tries )
     {
         yield return www;
         if (www == null)
@@ -427,7 +428,10 @@ public class GuildChatContainer : IContainer
 			{
 				Debug.LogWarning("Recv html. WWW Text: " + www.text);
 				
-				DownloadAmrFileFromWeb(amrFile);
+				if (tries < DOWNLOAD_TRIES)
+				{
+					DownloadAmrFileFromWeb(amrFile, tries + 1);
+				}
 			}
 			else
 			{
@@ -443,7 +447,10 @@ public class GuildChatContainer : IContainer
 			{
 				Debug.LogWarning("WWW url: " + www.url + ". error: " + www.error);
 				
-				DownloadAmrFileFromWeb(amrFile);
+				if (tries < DOWNLOAD_TRIES)
+				{
+					DownloadAmrFileFromWeb(amrFile, tries + 1);
+				}
 			}
 		}
 	}

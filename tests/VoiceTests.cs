@@ -82,5 +82,14 @@ public class VoiceTests : World
         Assert.False(Find<UIButton>("voiceBtn").controlIsEnabled);
         UnityPlayer.Frame(4f);
         Assert.True(Find<UIButton>("voiceBtn").controlIsEnabled);
+        // a voice missing on the server is asked for three times, not without end
+        Say(bob, "voice#gone.amr#2#0");
+        Until(() => Printed("error: 404") == 3);
+        for (int i = 0; i < 10; ++i)
+        {
+            System.Threading.Thread.Sleep(20);
+            UnityPlayer.Frame(0.02f);
+        }
+        Assert.Equal(3, Printed("GET /data/voiceupload/gone.amr"));
     }
 }

@@ -98,6 +98,7 @@ public class GuildChatContainer : IContainer
 		isPlaying = false;
 		if(isRecording)
 		{
+			StopRecorder();
 		}
 		
 		if(SystemConfig.Instance().IsMusicOn == true)

@@ -36,6 +36,11 @@ public class VoiceTests : World
         UnityPlayer.Frame(1f);
         Assert.Equal("Voice", Text("voiceBtnName"));
         Assert.EndsWith("#20#0", ReceiveChat(bob));
+        // closing the panel while recording stops the recorder
+        Host.Command("tap voiceBtn");
+        UnityPlayer.Frame(2f);
+        UnityEngine.Object.Destroy(MessagePanel.Instance().gameObject);
+        Assert.EndsWith("#2#0", ReceiveChat(bob));
     }
 
     [Fact]

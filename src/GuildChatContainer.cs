@@ -557,7 +557,7 @@ public class GuildChatContainer : IContainer
 		
 		voiceBtn.controlIsEnabled = false;
 		
-		string receivedFileKey = receivedFile.Substring(0, 32);
+		string receivedFileKey = Path.GetFileNameWithoutExtension(receivedFile);
 		
 		// play voice
 		string amrFilePath = Utility.GetDataPath() + StoredData.Instance().NowServerId + "/" + Hero.Instance().RoleId + "/AV";

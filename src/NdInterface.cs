@@ -109,6 +109,11 @@ public class NdInterface : MonoBehaviour
                 Debug.LogError("Return some terrible." + e.ToString());
                 yield break;
             }
+            if (res == null)
+            {
+                Debug.LogWarning("Json data returns null. Maybe format error.");
+                yield break;
+            }
             
             int ret = int.Parse(res["code"].ToString());
             Debug.Log("ret=" + ret);

@@ -639,7 +639,7 @@ public class GuildChatContainer : IContainer
 			return;
 		}
 
-		if (!isFirstTimeReachMax && array.Count >= 300)
+		if (!isFirstTimeReachMax && array.Count >= NtfManager.MAX_GUILD_CHAT)
 		{
 			nowFirstItem--;
 			if (nowFirstItem < 0)

@@ -897,7 +897,7 @@ public class NdInterface : MonoBehaviour
             NtfManager.Instance().AddGuildChat(ms,true);
             PacketBuilder opb = new PacketBuilder();
             GMNetManager.Instance().SendData(opb.CGChatSend(
-                (byte)3, Hero.Instance().GuildId, voiceInfo), opb.GetPacket());
+                (byte)ENChatType.CHATTYPE_GUILD, Hero.Instance().GuildId, voiceInfo), opb.GetPacket());
         }
         else
         {

@@ -3,7 +3,7 @@ using System.Collections;
 // The chat messages that have come: the guild's (at most 300) and each role's private ones.
 public class NtfManager
 {
-    private const int MAX_GUILD_CHAT = 300;
+    public const int MAX_GUILD_CHAT = 300;
     private static NtfManager instance;
     public ArrayList AllGuildChat = new ArrayList();
     public Hashtable AllPrivateChat = new Hashtable();

@@ -250,13 +250,12 @@ public class GuildChatContainer : IContainer
 	{
 		if (scrollList)
 		{
-			GameObject showObj = null;
-			showObj = PoolManager.Instance().FetchObj(Consts.ResPrefabPath + Consts.Res_16ChatList_Guild);
+			GameObject showObj = PoolManager.Instance().FetchObj(Consts.ResPrefabPath + Consts.Res_16ChatList_Guild);
 			showObj.transform.parent = this.transform;
 
 			SpriteLink obj_SpriteLink = showObj.GetComponent<SpriteLink>();
 			SpriteText msgTime = obj_SpriteLink.GetSpriteText("time");
-			msgTime.Text = string.Empty + Utility.UTCToTimeString((int)msg.dwSendTime, Consts.DATE_SECOND);
+			msgTime.Text = Utility.UTCToTimeString((int)msg.dwSendTime, Consts.DATE_SECOND);
 
 			SpriteText info = obj_SpriteLink.GetSpriteText("info");
 			info.gameObject.transform.localScale = Vector3.zero;
@@ -305,7 +304,7 @@ public class GuildChatContainer : IContainer
 					voicePlayBtn = voicePlayBtn_2;
 					voicePlayBtn_2.gameObject.transform.localScale = Vector3.one;
 					timeOfVoice_2.gameObject.transform.localScale = Vector3.one;
-					timeOfVoice_2.Text = string.Empty + voiceArray[2] + "\"";
+					timeOfVoice_2.Text = voiceArray[2] + "\"";
 					if(isSelf == false && state == "0")
 					{
 						spriteOfVoice_2.gameObject.transform.localScale = Vector3.one;
@@ -316,7 +315,7 @@ public class GuildChatContainer : IContainer
 					voicePlayBtn = voicePlayBtn_4;
 					voicePlayBtn_4.gameObject.transform.localScale = Vector3.one;
 					timeOfVoice_4.gameObject.transform.localScale = Vector3.one;
-					timeOfVoice_4.Text = string.Empty + voiceArray[2] + "\"";
+					timeOfVoice_4.Text = voiceArray[2] + "\"";
 					if(isSelf == false && state == "0")
 					{
 						spriteOfVoice_4.gameObject.transform.localScale = Vector3.one;
@@ -327,7 +326,7 @@ public class GuildChatContainer : IContainer
 					voicePlayBtn = voicePlayBtn_16;
 					voicePlayBtn_16.gameObject.transform.localScale = Vector3.one;
 					timeOfVoice_16.gameObject.transform.localScale = Vector3.one;
-					timeOfVoice_16.Text = string.Empty + voiceArray[2] + "\"";
+					timeOfVoice_16.Text = voiceArray[2] + "\"";
 					if(isSelf == false && state == "0")
 					{
 						spriteOfVoice_16.gameObject.transform.localScale = Vector3.one;
@@ -339,12 +338,11 @@ public class GuildChatContainer : IContainer
 				voicePlayBtn.SetValueChangedDelegate(playEventHandle);
 				
 				GuildChatVoice voiceData = new GuildChatVoice();
-				voiceData.amrFile = voiceArray[1];
+				voiceData.amrFile = receivedFile;
 				voiceData.durationTime = int.Parse(voiceArray[2]);
 				voicePlayBtn.Data = voiceData;
 				
-				string amrFileName = voiceArray[1];
-				m_object[amrFileName] = showObj;
+				m_object[receivedFile] = showObj;
 			}
 			else
 			{
@@ -560,8 +558,6 @@ public class GuildChatContainer : IContainer
 		string receivedFileKey = Path.GetFileNameWithoutExtension(receivedFile);
 		
 		// play voice
-		string amrFilePath = Utility.GetDataPath() + StoredData.Instance().NowServerId + "/" + Hero.Instance().RoleId + "/AV";
-		
 		string amrFileForPlayMp3 = Utility.GetDataPath() + StoredData.Instance().NowServerId + "/" + Hero.Instance().RoleId + "/AV" + "/" + receivedFileKey;
 		
 		if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
@@ -577,10 +573,8 @@ public class GuildChatContainer : IContainer
 	
 	IEnumerator WaitAndDealRecorder(int waitTime, GameObject obj)
 	{
-		float duration = waitTime;
-
 		// Here must be delay way.
-		yield return new WaitForSeconds(duration);
+		yield return new WaitForSeconds(waitTime);
 		
 		isPlaying = false;
 		Debug.Log("play is over....");
@@ -592,7 +586,7 @@ public class GuildChatContainer : IContainer
 			Destroy(script[j]);
 		}
 		
-		Transform trans = obj.gameObject.transform.Find("voice_Ani");
+		Transform trans = obj.transform.Find("voice_Ani");
 		trans.localScale = Vector3.one;
 		
 		// trick
@@ -664,7 +658,7 @@ public class GuildChatContainer : IContainer
 	{
 		if (data != null)
 		{
-			GuildChatScrollListParam param = (data as GuildChatScrollListParam);
+			GuildChatScrollListParam param = data as GuildChatScrollListParam;
 			GameObject showObj = param.showObj;
 			if (showObj == null)
 			{

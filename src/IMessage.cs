@@ -38,7 +38,7 @@ public abstract class IMessage : MonoBehaviour
     {
         GameObject go = new GameObject(typeof(T).ToString());
         T component = go.AddComponent<T>();
-        return component as IMessage;
+        return component;
     }
     public abstract ENMessageType GetMsgType();
 }

@@ -72,8 +72,7 @@ public class NdInterface : MonoBehaviour
     /// <param name="sid"></param>
     public void OnCheckUCLoginBySid(string sid)
     {
-        string sessionId = sid;
-        string paraStr = "sessionId=" + sessionId;
+        string paraStr = "sessionId=" + sid;
         
         Debug.Log("sessionId:" + sid);
 
@@ -630,8 +629,8 @@ public class NdInterface : MonoBehaviour
             {
                 Hashtable hashData = new Hashtable();
                 hashData["type"] = "" + 1;
-                hashData["uin"] = "" + storeUin;
-                hashData["checkSum"] = "" + checkSum;
+                hashData["uin"] = storeUin;
+                hashData["checkSum"] = checkSum;
                 string content = MiniJSON.jsonEncode(hashData);
                 if (GMNetManager.Instance() != null)
                 {
@@ -740,7 +739,7 @@ public class NdInterface : MonoBehaviour
         int time = (int)(float.Parse(jsonData["time"].ToString()));
         Debug.Log("the time is :" + time);
         int roleId = int.Parse(jsonData["roleID"].ToString());
-        System.IO.File.Delete(waveFile);//删除wav原文件
+        File.Delete(waveFile);//删除wav原文件
 
         Debug.Log("Begin upload....:" + amrFile + time);
         UploadAmrFileToWeb(amrFile, time, roleId);
@@ -765,11 +764,9 @@ public class NdInterface : MonoBehaviour
         }
 
         string amrFile = jsonData["file"].ToString();
-        string roleId = jsonData["roleId"].ToString();
+        int roleId = int.Parse(jsonData["roleId"].ToString());
         int time = int.Parse(jsonData["time"].ToString());
-        int roleid = int.Parse(roleId);
-        int tt = (int)(time /1000);
-        UploadAmrFileToWeb(amrFile, tt, roleid);
+        UploadAmrFileToWeb(amrFile, time / 1000, roleId);
     }
     
     private int  GetAMRFileDuration(string fileName)
@@ -803,8 +800,7 @@ public class NdInterface : MonoBehaviour
         }
         duration = count * 20 / 1000;
         fs1.Close();
-        int timeLength =(int) duration;
-        return  timeLength;
+        return (int)duration;
     }
 
     public void UploadAmrFileToWeb(string amrFileName, int time, int roleId)
@@ -832,10 +828,9 @@ public class NdInterface : MonoBehaviour
 
         //local name
         Utility.DebugStr("Upload file: "+localFileName+", to: "+uploadURL);
-        FileInfo theSourceFile = null;
+        FileInfo theSourceFile = new FileInfo(localFileName);
         FileStream reader = null;
 
-        theSourceFile = new FileInfo(localFileName);
         if (theSourceFile != null && theSourceFile.Exists)
         {
             reader = theSourceFile.OpenRead();

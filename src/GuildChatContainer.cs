@@ -18,7 +18,7 @@ public class GuildChatContainer : IContainer
 	private bool isRecording;
 	private bool isPlaying;
 	private bool mark;
-	private bool sign;
+	private bool isHistoryShown;
 	
 	private static IContainer instance;
 	
@@ -35,7 +35,7 @@ public class GuildChatContainer : IContainer
 		public ChatMsg msg;
 	}
 	
-	private Hashtable m_object = new Hashtable();
+	private Hashtable m_voiceItems = new Hashtable();
 	
 	public GuildChatContainer()
 	{
@@ -148,7 +148,7 @@ public class GuildChatContainer : IContainer
 			scrollList = spriteLink.GetScroll("guildList");
 		}
 		
-		if (!sign)
+		if (!isHistoryShown)
 		{
 			ArrayList array = NtfManager.Instance().AllGuildChat;
 
@@ -162,7 +162,7 @@ public class GuildChatContainer : IContainer
 			scrollList.ScrollToItem(scrollList.Count - 1, 0.5f);
 		}
 		
-		sign = true;
+		isHistoryShown = true;
 		MessagePanel.Instance().OnClickGuildChat();
 	}
 	
@@ -342,7 +342,7 @@ public class GuildChatContainer : IContainer
 				voiceData.durationTime = int.Parse(voiceArray[2]);
 				voicePlayBtn.Data = voiceData;
 				
-				m_object[receivedFile] = showObj;
+				m_voiceItems[receivedFile] = showObj;
 			}
 			else
 			{
